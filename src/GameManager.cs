@@ -28,12 +28,13 @@ public class GameManager : MonoBehaviour {
 		try {
 			string str = LoadTextFile (dirC, true);
 			player = (DeserializeObject(str, typeof(PlayerModel)) as PlayerModel);
-			// A save with haveGotoApp set pays 500 gold once. The flag is cleared here so the
-			// bonus is not paid again, but that only lasts once SaveStorage writes the model back.
+			// A save with haveGotoApp set pays 500 gold once. The flag is cleared and saved at
+			// once so the bonus is not paid again.
 			if(player.haveGotoApp)
 			{
 				player.haveGotoApp = false;
 				player.totalGoldCount += 500;
+				SaveStorage();
 			}
 		} catch {
 			player = new PlayerModel ();

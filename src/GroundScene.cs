@@ -772,7 +772,7 @@ public class GroundScene : MonoBehaviour
 						double cost = System.DateTime.Now.Ticks / 10000000 - data.startTime;
 						// The recursive call ends because currentOrder is now null, which takes
 						// the creation branch.
-						if (cost >= 2400 && player.currentOrder.state == 1) {
+						if (cost >= 2400 && (player.currentOrder.state == 1 || player.currentOrder.state == 3)) {
 								player.currentOrder = null;
 								gm.SaveStorage ();
 								CheckOrder ();

@@ -19,9 +19,7 @@ public class SeedInCellNode : MonoBehaviour
 		gm = GameManager.Instance;
 		player = gm.player;
 		
-		// Start resets seedIndex to -1, so an index assigned before Start runs is lost, and
-		// OnDragStart ignores the slot until the index is set again.
-		seedIndex = -1;
+		// seedIndex is left as it is: LibraryScene.Start may already have given it.
 		beginDrag = false;
 		pauseDrag = false;
 	}

@@ -889,9 +889,9 @@ public class ShopScene : MonoBehaviour
             containerPositionCheck [i] = false;
         }
         foreach (SeedModel item in player.arraySeedInGround) {
-            // Only positions below the current list length and held by non-empty entries are
-            // marked as taken, so emptied entries free up their position.
-            if (item.containerPosition < player.arraySeedInGround.Count && item.seedCount > 0) {
+            // Only positions held by non-empty entries are marked as taken, so emptied entries free
+            // up their position.
+            if (item.containerPosition < containerPositionCheck.Length && item.seedCount > 0) {
                 containerPositionCheck [item.containerPosition] = true;
             }
         }

@@ -185,6 +185,7 @@ public class WallScene : MonoBehaviour
 
 			llAudiomanager.Stop ();
 		}
+		gm.SaveStorage ();
 	}
 
 	private void ActionNursery(GameObject button) {
