@@ -137,6 +137,7 @@ public class HouseTests : GameTest {
 		Assert.Equal("ShopScene", Engine.loadedScene);
 		Assert.Contains("Android: ShowInterstitialAd", log.ToString());
 		Load("HouseScene");
+		LLAudioManager.Instance.Stop();
 		Do("click buttonNursery");
 		Assert.Equal("GroundScene", Engine.loadedScene);
 		AudioSource music = LLAudioManager.Instance.GetComponent<AudioSource>();
