@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,16 @@ public abstract class GameTest {
 	// A new game started from what is on disk now.
 	protected static GameManager Reload() {
 		return (GameManager)Activator.CreateInstance(typeof(GameManager), true);
+	}
+
+	// Holds every butterfly still, far from the net, and returns the first one.
+	protected static GameObject ParkButterflies(string name) {
+		GameObject[] flies = Engine.ActiveObjects().Where(o => o.name == name).ToArray();
+		foreach (GameObject fly in flies) {
+			fly.GetComponent<FlyNode>().enabled = false;
+			fly.transform.localPosition = new Vector3(-900, -450);
+		}
+		return flies[0];
 	}
 
 	protected static FlowerModel Pot(int index) { return player.arrayFlowerInGround[index]; }

@@ -327,15 +327,24 @@ public class GroundTests : GameTest {
 		Assert.Equal(2, player.arraySeedInGround.Sum(s => s.seedCount));
 		Assert.Contains(player.arraySeedInGround, s => s.flowerType == gift.flowerType && s.flowerSubType == gift.flowerSubType);
 
+		Wait(1.5f);
+		Assert.Equal(500 + gift.gold, player.totalGoldCount);
+	}
+
+	[Fact]
+	public void Coin_RisesFadesAndIsRemoved() {
+		Load("GroundScene");
+		int gold = player.currentPresent.gold;
+		Do("click spriteEmail");
+		Do("click PresentPanelOk");
 		GameObject coin = Obj("goldNode(Clone)");
-		Assert.Equal(gift.gold.ToString(), coin.GetComponent<UILabel>().text);
+		Assert.Equal(gold.ToString(), coin.GetComponent<UILabel>().text);
 		Vector3 start = coin.transform.localPosition;
 		Wait(0.7f);
 		Assert.True(coin.transform.localPosition.y > start.y);
 		Assert.InRange(coin.GetComponent<UIPanel>().alpha, 0.79f, 0.81f);
 		Wait(1);
-		Assert.False(Shown("goldNode(Clone)"));
-		Assert.Equal(500 + gift.gold, player.totalGoldCount);
+		Assert.False(coin);
 	}
 
 	[Fact]
@@ -419,8 +428,7 @@ public class GroundTests : GameTest {
 		Load("GroundScene");
 		Wait(15);
 		Assert.Equal(8, Obj("FlyPanel").transform.childCount);
-		GameObject fly = Obj("flyNode(Clone)");
-		fly.GetComponent<FlyNode>().enabled = false;
+		GameObject fly = ParkButterflies("flyNode(Clone)");
 		fly.transform.localPosition = new Vector3(100, 100);
 		Do("click spriteNet");
 		Do("click TextureBackground 1090 640");
@@ -431,8 +439,7 @@ public class GroundTests : GameTest {
 		Assert.Equal(8, Obj("FlyPanel").transform.childCount);
 		Assert.Contains("Android: ReportScoreButtlefly 1", log.ToString());
 
-		GameObject other = Obj("flyNode(Clone)");
-		other.GetComponent<FlyNode>().enabled = false;
+		GameObject other = ParkButterflies("flyNode(Clone)");
 		other.transform.localPosition = new Vector3(300, 100);
 		Do("click spriteNet");
 		Do("click TextureBackground 1090 640");

@@ -52,9 +52,9 @@ public class HouseTests : GameTest {
 		Assert.Contains("Android: ReportScoreSalesFlowers 1", log.ToString());
 		GameObject first = Obj("goBuyer(Clone)");
 		bool replaced = false;
-		for (int i = 0; i < 900 && !replaced; i++) {
+		for (int i = 0; i < 900 && !(replaced && Get<AudioSource>("asManyPeople").isPlaying); i++) {
 			Wait(1);
-			replaced = !first && Obj("BuyerPanel").transform.childCount == player.getBuyerCount();
+			replaced |= !first && Obj("BuyerPanel").transform.childCount == player.getBuyerCount();
 		}
 		Assert.True(replaced);
 		Assert.True(Get<AudioSource>("asManyPeople").isPlaying);
@@ -112,8 +112,7 @@ public class HouseTests : GameTest {
 		player.netLevel = 2;
 		Load("HouseScene");
 		Wait(15);
-		GameObject fly = Obj("goFlyNode(Clone)");
-		fly.GetComponent<FlyNode>().enabled = false;
+		GameObject fly = ParkButterflies("goFlyNode(Clone)");
 		fly.transform.localPosition = new Vector3(-100, -200);
 		Do("click spriteNet");
 		Do("click TextureBackground 890 340");

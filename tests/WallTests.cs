@@ -25,9 +25,9 @@ public class WallTests : GameTest {
 		player.totalGoldCount = 100;
 		gm.SaveStorage();
 		Assert.Equal(600, Reload().player.totalGoldCount);
-		PlayerModel again = Reload().player;
-		Assert.Equal(600, again.totalGoldCount);
-		Assert.False(again.haveGotoApp);
+		PlayerModel saved = (PlayerModel)gm.DeserializeObject(gm.Decrypt(File.ReadAllText(SaveFile)), typeof(PlayerModel));
+		Assert.Equal(600, saved.totalGoldCount);
+		Assert.False(saved.haveGotoApp);
 	}
 
 	[Fact]
