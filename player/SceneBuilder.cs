@@ -31,6 +31,9 @@ public static class SceneBuilder {
 	// The fields whose objects the scripts instantiate: they are kept out of the scene.
 	static readonly string[] prefabs = { "flowerNode", "seedCell", "goldNode", "flyNode", "goBuyer", "goGoldNode", "goFlyNode" };
 
+	// The objects that the scenes hold hidden until the scripts show them.
+	static readonly string[] hidden = { "effectSoil", "effectWater", "effectQuchong", "effectHuafei", "effectShengzhang", "effectNet", "warningPanel", "goSeedResultEffect" };
+
 	// The objects that the scripts look up by name.
 	static readonly Dictionary<string, string[]> named = new Dictionary<string, string[]> {
 		{ "GroundScene", new[] { "TextureBackground" } },
@@ -61,8 +64,23 @@ public static class SceneBuilder {
 		if (named.TryGetValue(scene, out names)) {
 			foreach (string name in names) Widget(Child(go, name));
 		}
+		Nest(go.transform);
 		Place(go, scene);
+		foreach (string name in hidden) {
+			Transform t = go.transform.FindChild(name);
+			if (t != null) t.gameObject.SetActive(false);
+		}
 		root.SetActive(true);
+	}
+
+	// A panel's members (OrderPanelOk, goBuyPanelBuy, ...) go under the panel, to hide with it.
+	static void Nest(Transform scene) {
+		Transform[] all = Enumerable.Range(0, scene.childCount).Select(scene.GetChild).ToArray();
+		foreach (Transform member in all) {
+			Transform panel = all.Where(p => p != member && p.name.EndsWith("Panel") && member.name.StartsWith(p.name, StringComparison.OrdinalIgnoreCase))
+				.OrderByDescending(p => p.name.Length).FirstOrDefault();
+			if (panel != null) member.parent = panel;
+		}
 	}
 
 	// An object for each public GameObject or component field, named after it, under the script's
