@@ -34,6 +34,18 @@ public static class Program {
 		string[] w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 		if (w.Length == 0) return;
 		Engine.loadedScene = null;
+		try {
+			Command(w);
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException) {
+			Console.WriteLine("commands: click NAME [X Y], drag NAME DX DY, wait SECONDS, pause, resume, send NAME METHOD [ARG], show [NAME], quit");
+		}
+		if (Engine.loadedScene != null) {
+			Console.WriteLine("scene: " + Engine.loadedScene);
+			Engine.Frame();
+		}
+	}
+
+	static void Command(string[] w) {
 		switch (w[0]) {
 		case "click":
 			GameObject target = Find(w[1]);
@@ -70,12 +82,7 @@ public static class Program {
 			Show(w.Length > 1 ? w[1] : null);
 			break;
 		default:
-			Console.WriteLine("commands: click NAME [X Y], drag NAME DX DY, wait SECONDS, pause, resume, send NAME METHOD [ARG], show [NAME], quit");
-			break;
-		}
-		if (Engine.loadedScene != null) {
-			Console.WriteLine("scene: " + Engine.loadedScene);
-			Engine.Frame();
+			throw new FormatException();
 		}
 	}
 

@@ -44,13 +44,18 @@ public abstract class GameTest {
 		return (GameManager)Activator.CreateInstance(typeof(GameManager), true);
 	}
 
-	// Holds every butterfly still, far from the net, and returns the first one.
-	protected static GameObject ParkButterflies(string name) {
+	// Holds every butterfly still, far from the net, puts the first at flyAt and swings the net
+	// with a tap whose catch point is (100, 100).
+	protected static GameObject SwingNet(string name, Vector3 flyAt) {
 		GameObject[] flies = Engine.ActiveObjects().Where(o => o.name == name).ToArray();
 		foreach (GameObject fly in flies) {
 			fly.GetComponent<FlyNode>().enabled = false;
 			fly.transform.localPosition = new Vector3(-900, -450);
 		}
+		flies[0].transform.localPosition = flyAt;
+		Do("click spriteNet");
+		Do("click TextureBackground 1090 640");
+		Wait(2);
 		return flies[0];
 	}
 

@@ -428,22 +428,14 @@ public class GroundTests : GameTest {
 		Load("GroundScene");
 		Wait(15);
 		Assert.Equal(8, Obj("FlyPanel").transform.childCount);
-		GameObject fly = ParkButterflies("flyNode(Clone)");
-		fly.transform.localPosition = new Vector3(100, 100);
-		Do("click spriteNet");
-		Do("click TextureBackground 1090 640");
-		Wait(2);
+		GameObject fly = SwingNet("flyNode(Clone)", new Vector3(100, 100));
 		Assert.Equal(1, player.catchFlyCount);
 		Assert.InRange(player.totalGoldCount, 501, 504);
 		Assert.False(fly);
 		Assert.Equal(8, Obj("FlyPanel").transform.childCount);
 		Assert.Contains("Android: ReportScoreButtlefly 1", log.ToString());
 
-		GameObject other = ParkButterflies("flyNode(Clone)");
-		other.transform.localPosition = new Vector3(300, 100);
-		Do("click spriteNet");
-		Do("click TextureBackground 1090 640");
-		Wait(2);
+		SwingNet("flyNode(Clone)", new Vector3(140, 100));
 		Assert.Equal(1, player.catchFlyCount);
 	}
 

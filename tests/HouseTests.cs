@@ -112,11 +112,7 @@ public class HouseTests : GameTest {
 		player.netLevel = 2;
 		Load("HouseScene");
 		Wait(15);
-		GameObject fly = ParkButterflies("goFlyNode(Clone)");
-		fly.transform.localPosition = new Vector3(-100, -200);
-		Do("click spriteNet");
-		Do("click TextureBackground 890 340");
-		Wait(2);
+		SwingNet("goFlyNode(Clone)", new Vector3(100, 100));
 		Assert.Equal(1, player.catchFlyCount);
 		Assert.InRange(player.totalGoldCount, 501, 504);
 		Assert.Equal(8, Obj("goFlyPanel").transform.childCount);

@@ -45,12 +45,10 @@ public class UIAtlas : MonoBehaviour {
 // Plays the frames of its sprite's atlas named namePrefix and a number.
 public class UISpriteAnimation : MonoBehaviour {
 	public string namePrefix = "";
-	public int framesPerSecond = 30;
+	const int framesPerSecond = 30;
 	bool playing = true;
 	int frame;
 	float frameTime;
-
-	public bool isPlaying { get { return playing && enabled; } }
 
 	public void Play() {
 		playing = true;

@@ -29,7 +29,7 @@ public static class Engine {
 	const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
 	// Every object in the scene, active or not, in the hierarchy's order.
-	public static IEnumerable<GameObject> AllObjects() {
+	static IEnumerable<GameObject> AllObjects() {
 		List<GameObject> list = new List<GameObject>();
 		foreach (Transform root in roots.ToArray()) Walk(root, list);
 		return list;
@@ -142,7 +142,8 @@ public static class Engine {
 		invokes.RemoveAll(i => i.owner == c);
 	}
 
-	internal static void StopRoutines(GameObject go) {
+	// Coroutines stop when their object is deactivated.
+	internal static void StopRoutines() {
 		routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
 	}
 
@@ -166,8 +167,8 @@ public static class Engine {
 		if (m == null) return;
 		try {
 			m.Invoke(target, m.GetParameters().Length == 0 ? null : new object[] { value });
-		} catch (TargetInvocationException e) {
-			Console.WriteLine("Exception: " + e.InnerException);
+		} catch (Exception e) {
+			Console.WriteLine("Exception: " + (e.InnerException ?? e));
 		}
 	}
 

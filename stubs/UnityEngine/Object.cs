@@ -59,7 +59,6 @@ public sealed class GameObject : Object {
 	}
 
 	public Transform transform { get { return t; } }
-	public GameObject gameObject { get { return this; } }
 	public bool activeSelf { get { return active; } }
 
 	public bool activeInHierarchy {
@@ -70,7 +69,7 @@ public sealed class GameObject : Object {
 		bool was = activeInHierarchy;
 		active = value;
 		if (!was && activeInHierarchy) Engine.Activate(this);
-		else if (was && !activeInHierarchy) Engine.StopRoutines(this);
+		else if (was && !activeInHierarchy) Engine.StopRoutines();
 	}
 
 	public T AddComponent<T>() where T : Component {
