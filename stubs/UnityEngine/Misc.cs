@@ -22,7 +22,7 @@ public static class Application {
 	// A folder for this user's save, made when missing; the tests point it at a folder of theirs.
 	public static string persistentDataPath {
 		get {
-			if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Garden");
+			if (dataPath == null) dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Garden");
 			Directory.CreateDirectory(dataPath);
 			return dataPath;
 		}
