@@ -130,12 +130,10 @@ public static class Program {
 		if (bar != null && bar.value > 0) s.Append(" value=" + bar.value.ToString("F2", CultureInfo.InvariantCulture));
 		UIWidget widget = go.GetComponent<UIWidget>();
 		UIPanel panel = go.GetComponent<UIPanel>();
-		float alpha = widget != null ? widget.alpha : (panel != null ? panel.alpha : 1);
-		if (panel != null && panel.alpha != 1) alpha = panel.alpha;
+		float alpha = panel != null && panel.alpha != 1 ? panel.alpha : (widget != null ? widget.alpha : 1);
 		if (alpha != 1) s.Append(" alpha=" + alpha.ToString("F2", CultureInfo.InvariantCulture));
-		foreach (AudioSource sound in go.GetComponentsInChildren<AudioSource>().Where(a => a.gameObject == go && a.isPlaying)) {
-			s.Append(" sound=" + (sound.clip == null ? "" : sound.clip.name));
-		}
+		AudioSource sound = go.GetComponent<AudioSource>();
+		if (sound != null && sound.isPlaying) s.Append(" sound=" + (sound.clip == null ? "" : sound.clip.name));
 		Console.WriteLine(s);
 		for (int i = 0; i < go.transform.childCount; i++) Show(go.transform.GetChild(i).gameObject, depth + 1);
 	}
