@@ -127,6 +127,7 @@ public class FlowerNode : MonoBehaviour {
                 flowerData.groundPositionY = curPos.y;
             }
         }
+        GameManager.Instance.SaveStorage();
     }
 
     /// <summary>

@@ -471,6 +471,7 @@ public class GroundScene : MonoBehaviour
 												index += data.flowerSubType;
 												if (index >= 0 && index < player.arraySeedGot.Length) {
 														player.arraySeedGot [index] = true;
+														data.flowerLevel = level;
 														gm.SaveStorage ();
 												}
 
@@ -670,15 +671,15 @@ public class GroundScene : MonoBehaviour
 		//赠送礼物收取
 		void ReceivePresent (PresentModel data)
 		{
-				// A coin popup plays first. The real gold is credited 1.4 s later so the money
-				// label updates as the popup lands. Leaving the scene within that delay stops the
-				// coroutine before it credits.
+				// The gold is credited at once and saved below; the money label updates 1.4 s
+				// later, as the coin popup lands.
 				GameObject goldShow = Instantiate (goldNode) as GameObject;
 				goldShow.transform.parent = mainCamera.transform;
 				goldShow.transform.localPosition = PresentPanel.transform.localPosition + new Vector3 (0, 60, 0);
 				goldShow.transform.localScale = Vector3.one;
 				GoldNode goldShowScript = goldShow.GetComponent<GoldNode> ();
 				goldShowScript.GoldNumber = data.gold;
+				player.totalGoldCount += data.gold;
 				StartCoroutine (DelayToInvoke.DelayToInvokeDo (() => {
 						GoldPanelAdd (data.gold);
 				}, 1.4f));
@@ -733,10 +734,8 @@ public class GroundScene : MonoBehaviour
 		//赠送礼物收取金币，存储并更新
 		void GoldPanelAdd (int gold)
 		{
-				// Adds gold and saves, then replays the money board animation. The gift, order and
-				// butterfly rewards all use this path.
-				player.totalGoldCount += gold;
-				gm.SaveStorage ();
+				// Shows the gold already credited and replays the money board animation. The gift,
+				// order and butterfly rewards all use this path.
 				MoneyboardLabel.text = player.totalGoldCount.ToString ();
 				((Animator)MoneyboardLabel.GetComponent<Animator> ()).Play ("ground_moneyboard_change");
 		}
@@ -770,9 +769,9 @@ public class GroundScene : MonoBehaviour
 						}
 				} else {
 						double cost = System.DateTime.Now.Ticks / 10000000 - data.startTime;
-						// The recursive call ends because currentOrder is now null, which takes
-						// the creation branch.
-						if (cost >= 2400 && (player.currentOrder.state == 1 || player.currentOrder.state == 3)) {
+						// An expired or fulfilled order is cleared. The recursive call ends
+						// because currentOrder is now null, which takes the creation branch.
+						if ((cost >= 2400 && (player.currentOrder.state == 1 || player.currentOrder.state == 3)) || player.currentOrder.state == 2) {
 								player.currentOrder = null;
 								gm.SaveStorage ();
 								CheckOrder ();
@@ -1725,9 +1724,10 @@ public class GroundScene : MonoBehaviour
 						goldShow.transform.localPosition = OrderPanel.transform.localPosition + new Vector3 (0, 60, 0);
 						goldShow.transform.localScale = Vector3.one;
 						GoldNode goldShowScript = goldShow.GetComponent<GoldNode> ();
-						// currentOrder is a local copy, so the delayed credit still has the gold
-						// after player.currentOrder is cleared.
+						// currentOrder is a local copy, so it still has the gold after
+						// player.currentOrder is cleared.
 						goldShowScript.GoldNumber = currentOrder.gold;
+						player.totalGoldCount += currentOrder.gold;
 						StartCoroutine (DelayToInvoke.DelayToInvokeDo (() => {
 								GoldPanelAdd (currentOrder.gold);
 						}, 1.4f));
@@ -2461,6 +2461,7 @@ public class GroundScene : MonoBehaviour
 								goldShow.transform.localScale = Vector3.one;
 								GoldNode goldShowScript = goldShow.GetComponent<GoldNode> ();
 								goldShowScript.GoldNumber = gold;
+								player.totalGoldCount += gold;
 								StartCoroutine (DelayToInvoke.DelayToInvokeDo (() => {
 										GoldPanelAdd (gold);
 								}, 1.4f));

@@ -545,6 +545,7 @@ public class HouseScene : MonoBehaviour
                     goGold.GetComponent<UIPanel>().depth = 500;
                     GoldNode gn = goGold.GetComponent<GoldNode>();
                     gn.GoldNumber = flowerPrice;
+                    player.totalGoldCount += flowerPrice + flowerRandomPrice;
 
                     StartCoroutine(DelayToInvoke.DelayToInvokeDo(()=>{
                         GameObject goGold1 = Instantiate(goGoldNode) as GameObject;
@@ -556,9 +557,8 @@ public class HouseScene : MonoBehaviour
                         gn1.GoldNumber = flowerRandomPrice;
 
                         StartCoroutine(DelayToInvoke.DelayToInvokeDo(()=>{
-                            // The coins are added only after both coin animations have shown,
-                            // about 2.4 s after the sale. If the scene is unloaded before then,
-                            // the gold is never added.
+                            // The gold is credited and saved at the sale; the money label
+                            // updates after both coin animations, about 2.4 s later.
                             GoldPanelAdd(flowerPrice + flowerRandomPrice);
 
                             goSaleTable.SetActive(true);
@@ -576,6 +576,7 @@ public class HouseScene : MonoBehaviour
                     goGold.GetComponent<UIPanel>().depth = 500;
                     GoldNode gn = goGold.GetComponent<GoldNode>();
                     gn.GoldNumber = flowerPrice;
+                    player.totalGoldCount += flowerPrice;
 
                     StartCoroutine(DelayToInvoke.DelayToInvokeDo(()=>{
                         GoldPanelAdd(flowerPrice);
@@ -623,9 +624,6 @@ public class HouseScene : MonoBehaviour
 
     void GoldPanelAdd (int gold)
     {
-        player.totalGoldCount += gold;
-        gm.SaveStorage ();
-
         moneyboardLabel.text = player.totalGoldCount.ToString ();
         moneyboardLabel.GetComponent<Animator> ().Play ("ground_moneyboard_change");
     }
@@ -805,9 +803,10 @@ public class HouseScene : MonoBehaviour
                 goGold.transform.localScale = Vector3.one;
                 GoldNode gn = goGold.GetComponent<GoldNode>();
                 gn.GoldNumber = gold;
+                player.totalGoldCount += gold;
 
                 StartCoroutine(DelayToInvoke.DelayToInvokeDo(()=>{
-                    // The coins are credited after the coin animation, 1.4 s later.
+                    // The money label updates after the coin animation, 1.4 s later.
                     GoldPanelAdd(gold);
                 },1.4f));
 

@@ -45,7 +45,7 @@ public abstract class GameTest {
 	}
 
 	// Holds every butterfly still, far from the net, puts the first at flyAt and swings the net
-	// with a tap whose catch point is (100, 100).
+	// with a tap whose catch point is (100, 100), waiting past the catch but not the coin landing.
 	protected static GameObject SwingNet(string name, Vector3 flyAt) {
 		GameObject[] flies = Engine.ActiveObjects().Where(o => o.name == name).ToArray();
 		foreach (GameObject fly in flies) {
@@ -55,7 +55,7 @@ public abstract class GameTest {
 		flies[0].transform.localPosition = flyAt;
 		Do("click spriteNet");
 		Do("click TextureBackground 1090 640");
-		Wait(2);
+		Wait(1.2f);
 		return flies[0];
 	}
 

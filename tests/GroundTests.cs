@@ -142,6 +142,7 @@ public class GroundTests : GameTest {
 		Assert.Equal(7, pot.flowerLevel);
 		Assert.True(player.arraySeedGot[0]);
 		Assert.True(Reload().player.arraySeedGot[0]);
+		Assert.Equal(7, Reload().player.arrayFlowerInGround[0].flowerLevel);
 		Assert.Contains("Android: ReportScoreFlowerKinds 1", log.ToString());
 		Assert.True(Node().effectFirework.activeSelf);
 	}
@@ -254,9 +255,9 @@ public class GroundTests : GameTest {
 		Do("click FlowerInfoPanelSale");
 		Assert.Null(player.currentOrder);
 		Assert.False(pot.isHaveFlower);
+		Assert.Equal(584, Reload().player.totalGoldCount);
 		Wait(1.5f);
 		Assert.Equal(584, player.totalGoldCount);
-		Assert.Equal(584, Reload().player.totalGoldCount);
 	}
 
 	[Fact]
@@ -292,9 +293,6 @@ public class GroundTests : GameTest {
 		Do("drag flowerNode(Clone) -1000 0");
 		Wait(0.5f);
 		Assert.Equal(new Vector3(-553, 0, 0), Obj("flowerNode(Clone)").transform.localPosition);
-		Do("click spriteSoil");
-		Do("click flowerNode(Clone)");
-		Wait(6);
 		Assert.Equal(-553, Reload().player.arrayFlowerInGround[0].groundPositionX);
 	}
 
@@ -324,6 +322,7 @@ public class GroundTests : GameTest {
 		Assert.Equal(gift.gold.ToString(), Text("PresentPanelLabel"));
 		Do("click PresentPanelOk");
 		Assert.Null(player.currentPresent);
+		Assert.Equal(500 + gift.gold, Reload().player.totalGoldCount);
 		Assert.Equal(2, player.arraySeedInGround.Sum(s => s.seedCount));
 		Assert.Contains(player.arraySeedInGround, s => s.flowerType == gift.flowerType && s.flowerSubType == gift.flowerSubType);
 
@@ -406,6 +405,19 @@ public class GroundTests : GameTest {
 		Do("click OrderPanelCancel");
 		Assert.Null(player.currentOrder);
 		Assert.Null(Reload().player.currentOrder);
+
+		player.lastOrderTime = Now - 3601;
+		Load("GroundScene");
+		Do("click spriteEmail");
+		Do("click OrderPanelOk");
+		FlowerModel pot = Plant(7, player.currentOrder.flowerType);
+		pot.flowerSubType = player.currentOrder.flowerSubType;
+		Do("click flowerNode(Clone)");
+		Do("click FlowerInfoPanelSale");
+		Assert.Equal(2, Reload().player.currentOrder.state);
+		player.lastOrderTime = Now - 3601;
+		Load("GroundScene");
+		Assert.Equal(0, player.currentOrder.state);
 	}
 
 	[Fact]

@@ -68,15 +68,14 @@ public class HouseTests : GameTest {
 		house.PaidAFlower(0);
 		Assert.False(table.isHaveFlower);
 		house.PaidAFlower(0);
+		Assert.Equal(970, Reload().player.totalGoldCount);
 		Wait(1.5f);
-		Assert.Equal(970, player.totalGoldCount);
 
 		Stock(4, 4, true);
 		house.PaidAFlower(0);
-		Wait(1.5f);
-		Assert.Equal(970, player.totalGoldCount);
-		Wait(1.5f);
-		Assert.InRange(player.totalGoldCount, 970 + 471, 970 + 482);
+		Assert.InRange(Reload().player.totalGoldCount, 970 + 471, 970 + 482);
+		Wait(3);
+		Assert.Equal(player.totalGoldCount.ToString(), Text("moneyboardLabel"));
 		Assert.Equal(2, Reload().player.sellFlowerCount);
 	}
 
