@@ -124,6 +124,7 @@ public static class Program {
 		StringBuilder s = new StringBuilder(new string(' ', depth * 2) + go.name + " " + go.transform.localPosition);
 		UISprite sprite = go.GetComponent<UISprite>();
 		if (sprite != null && !string.IsNullOrEmpty(sprite.spriteName)) s.Append(" sprite=" + sprite.spriteName);
+		if (sprite != null && sprite.fillAmount < 1) s.Append(" fill=" + sprite.fillAmount.ToString("F2", CultureInfo.InvariantCulture));
 		UILabel label = go.GetComponent<UILabel>();
 		if (label != null && !string.IsNullOrEmpty(label.text)) s.Append(" text=\"" + label.text + "\"");
 		UIProgressBar bar = go.GetComponent<UIProgressBar>();

@@ -34,6 +34,12 @@ public static class SceneBuilder {
 	// The objects that the scenes hold hidden until the scripts show them.
 	static readonly string[] hidden = { "effectSoil", "effectWater", "effectQuchong", "effectHuafei", "effectShengzhang", "effectNet", "warningPanel", "goSeedResultEffect" };
 
+	// The panel members whose names don't start with their panel's.
+	static readonly Dictionary<string, string[]> members = new Dictionary<string, string[]> {
+		{ "MedicinePanel", new[] { "labelQuchong", "labelHuafei", "labelShengzhang", "buttonQuchong", "buttonHuafei", "buttonShengzhang", "buttonMedicineClose" } },
+		{ "SeedPanel", new[] { "SeedGrid", "buttonSeedClose" } },
+	};
+
 	// The objects that the scripts look up by name.
 	static readonly Dictionary<string, string[]> named = new Dictionary<string, string[]> {
 		{ "GroundScene", new[] { "TextureBackground" } },
@@ -73,13 +79,17 @@ public static class SceneBuilder {
 		root.SetActive(true);
 	}
 
-	// A panel's members (OrderPanelOk, goBuyPanelBuy, ...) go under the panel, to hide with it.
+	// A panel's members (OrderPanelOk, goBuyPanelBuy, buttonHuafei, ...) go under the panel, to hide with it.
 	static void Nest(Transform scene) {
 		Transform[] all = Enumerable.Range(0, scene.childCount).Select(scene.GetChild).ToArray();
 		foreach (Transform member in all) {
 			Transform panel = all.Where(p => p != member && p.name.EndsWith("Panel") && member.name.StartsWith(p.name, StringComparison.OrdinalIgnoreCase))
 				.OrderByDescending(p => p.name.Length).FirstOrDefault();
 			if (panel != null) member.parent = panel;
+		}
+		foreach (KeyValuePair<string, string[]> panel in members) {
+			Transform p = scene.FindChild(panel.Key);
+			if (p != null) foreach (string name in panel.Value) scene.FindChild(name).parent = p;
 		}
 	}
 

@@ -187,6 +187,8 @@ public class GroundTests : GameTest {
 		pot.water = 60;
 		player.huafeiCount = 0;
 		Load("GroundScene");
+		Do("click buttonHuafei");
+		Assert.Contains("no active object buttonHuafei", log.ToString());
 		Do("click spriteMedicine");
 		Assert.True(Shown("MedicinePanel"));
 		Assert.Equal(new[] { "5", "0", "1" }, new[] { Text("labelQuchong"), Text("labelHuafei"), Text("labelShengzhang") });

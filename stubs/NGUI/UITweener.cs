@@ -13,7 +13,8 @@ public abstract class UITweener : MonoBehaviour {
 	float factor;
 	float startFactor;
 	int direction = 1;
-	double startTime;
+	double elapsed;
+	double lastTime;
 
 	// The object's tween of that type, or a new one, played forward from its start.
 	public static T Begin<T>(GameObject go, float duration) where T : UITweener {
@@ -34,14 +35,18 @@ public abstract class UITweener : MonoBehaviour {
 	void Play(int dir) {
 		direction = dir;
 		startFactor = factor;
-		startTime = Time.timeAsDouble;
+		elapsed = 0;
+		lastTime = Time.timeAsDouble;
 		enabled = true;
 	}
 
+	// Only the frames in which the tween updates count: a hidden object's tween waits.
 	void Update() {
-		double elapsed = Time.timeAsDouble - startTime - delay;
-		if (elapsed < -1e-6) return;
-		float step = duration > 0 ? (float)(elapsed / duration) : 1f;
+		elapsed += Math.Min(Time.timeAsDouble - lastTime, Time.deltaTime);
+		lastTime = Time.timeAsDouble;
+		double run = elapsed - delay;
+		if (run < -1e-6) return;
+		float step = duration > 0 ? (float)(run / duration) : 1f;
 		factor = Mathf.Clamp01(startFactor + direction * step);
 		float t = method == Method.EaseOut ? (float)Math.Sin(factor * Math.PI / 2) : factor;
 		OnUpdate(t);
