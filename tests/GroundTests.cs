@@ -141,8 +141,9 @@ public class GroundTests : GameTest {
 		Wait(0.1f);
 		Assert.Equal(7, pot.flowerLevel);
 		Assert.True(player.arraySeedGot[0]);
-		Assert.True(Reload().player.arraySeedGot[0]);
-		Assert.Equal(7, Reload().player.arrayFlowerInGround[0].flowerLevel);
+		PlayerModel saved = Reload().player;
+		Assert.True(saved.arraySeedGot[0]);
+		Assert.Equal(7, saved.arrayFlowerInGround[0].flowerLevel);
 		Assert.Contains("Android: ReportScoreFlowerKinds 1", log.ToString());
 		Assert.True(Node().effectFirework.activeSelf);
 	}
