@@ -731,7 +731,7 @@ public class GroundScene : MonoBehaviour
 				gm.SaveStorage ();
 		}
     
-		//赠送礼物收取金币，存储并更新
+		//赠送礼物收取金币，更新
 		void GoldPanelAdd (int gold)
 		{
 				// Shows the gold already credited and replays the money board animation. The gift,
