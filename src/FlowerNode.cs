@@ -313,7 +313,7 @@ public class FlowerNode : MonoBehaviour {
                         // Right-to-left flights start in a narrow height band of 65..69, but later
                         // legs use the same 58..172 band as the other side.
                         spriteInsect.transform.localPosition = new Vector3(65 + UnityEngine.Random.Range(0, 5), 65 + UnityEngine.Random.Range(0, 5));
-                        spriteInsect.GetComponent<UIWidget>().depth = 5 + UnityEngine.Random.Range(0, 3);
+                        spriteInsect.GetComponent<UIWidget>().depth = 5 + UnityEngine.Random.Range(0, 2);
                         TweenPosition moveto = UITweener.Begin<TweenPosition>(spriteInsect, 2 + UnityEngine.Random.Range(0, 3));
                         moveto.from = spriteInsect.transform.localPosition;
                         moveto.to = new Vector3(-65 - UnityEngine.Random.Range(0, 5), 65 + UnityEngine.Random.Range(0, 5));
@@ -336,6 +336,10 @@ public class FlowerNode : MonoBehaviour {
                 }
             } else {										// 隐藏虫子
                 spriteInsect.SetActive(false);
+                // A hidden insect's tween is stopped so that it flies again when shown.
+                if (tweener != null) {
+                    tweener.enabled = false;
+                }
             }
         }
     }

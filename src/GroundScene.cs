@@ -655,7 +655,7 @@ public class GroundScene : MonoBehaviour
 				int emptyContainer = 0;
 				for (int i = 0; i < player.arraySeedInGround.Count; i++) {
 						SeedModel oneSeed = player.arraySeedInGround [i] as SeedModel;
-						if (oneSeed.flowerType == data.flowerType && oneSeed.flowerSubType == data.flowerSubType) {
+						if (oneSeed.flowerType == data.flowerType && oneSeed.flowerSubType == data.flowerSubType && oneSeed.seedCount > 0) {
 								return true;
 						} else if (oneSeed.seedCount > 0) {
 								emptyContainer++;

@@ -627,10 +627,9 @@ public class LibraryScene : MonoBehaviour {
 				canOperate = true;
 			});
 		} else {
-			// Same-colored containers that were already full land here. No tween is started, so
-			// the node is not moved back.
+			// A drop on a free slot or an empty place lands here; its tween's callback unblocks
+			// input when the move ends.
 			seedNode.GetComponent<UIPanel>().depth = 1;
-			canOperate = true;
 		}
 	}
 

@@ -819,7 +819,7 @@ public class ShopScene : MonoBehaviour
 
     /// <summary>
     /// Decides whether a seed of this type and subtype fits in the seed box. A matching entry
-    /// already in the list always allows the purchase, because the seed can join that entry.
+    /// that still holds seeds always allows the purchase, because the seed can join that entry.
     /// Otherwise the number of entries holding seeds must stay below 12 plus 5 per bought seed box.
     /// With 2 boxes the limit is 12 + 5 * 2 = 22 occupied entries, so a 23rd distinct seed is
     /// refused.
@@ -829,9 +829,9 @@ public class ShopScene : MonoBehaviour
         int seedTypeCount = 0;
         for (int i = 0; i < player.arraySeedInGround.Count; i++) {
             SeedModel item = player.arraySeedInGround [i];
-            // This returns as soon as a match is found, even if that entry holds zero seeds, so
-            // seedTypeCount only counts the entries scanned before the match.
-            if (item.flowerType == type && item.flowerSubType == subType) {
+            // An emptied entry of the same kind is not joined by buyASeed, so it does not count
+            // as a match.
+            if (item.flowerType == type && item.flowerSubType == subType && item.seedCount > 0) {
                 return true;
             }
             if (item.seedCount > 0) {
@@ -985,6 +985,7 @@ public class ShopScene : MonoBehaviour
                     player.arrayFlowerInGround.Add (flower);
                     player.currentPotIndex = Random.Range (0, 6);
                     goHuapen.GetComponent<UISprite>().spriteName = "pot" + (player.currentPotIndex + 1);
+                    goHuapenSold.SetActive (player.arrayFlowerInGround.Count >= 100);
                 } else if (currentItemIndex == 19) {
                     player.soilLevel = 1;
                     goEarth.GetComponent<UISprite>().spriteName = "ground-soil-active-3";

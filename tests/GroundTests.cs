@@ -174,11 +174,13 @@ public class GroundTests : GameTest {
 		Wait(0.1f);
 		Assert.InRange(sprayed.water, 89.9f, 90.1f);
 		Assert.InRange(sprayed.health, 89.9f, 90.1f);
+		Assert.False(Node().insectLayer.activeSelf);
 
 		sprayed.isQuchong = false;
 		sprayed.lastCalTime = Now - 120;
 		Wait(0.1f);
 		Assert.InRange(sprayed.health, 69.9f, 70.1f);
+		Assert.Equal(4, Node().insectLayer.GetComponentsInChildren<UISprite>().Count(s => s.gameObject.activeSelf) - 1);
 	}
 
 	[Fact]

@@ -36,7 +36,8 @@ public class LibraryTests : GameTest {
 	public void Drag_ASeedToASlotAnEmptyPlaceOrBack() {
 		Stock(3, 2);
 		Load("LibraryScene");
-		Do("drag goSeedNode0 260 250");
+		Do("drag goSeedNode0 320 250");
+		Assert.False(Get<LibraryScene>("LibraryScene").canOperate);
 		Wait(1);
 		Assert.Equal(3, player.librarySeedLeft.flowerType);
 		Assert.Equal(1, player.arraySeedInGround[0].seedCount);
