@@ -343,9 +343,9 @@ public class GroundScene : MonoBehaviour
 		void Update ()
 		{
 				if (player.currentOrder != null) {
-						// Ticks / 10 000 000 turns 100 ns ticks into whole seconds. startTime,
+						// Ticks / TicksPerSecond gives whole seconds. startTime,
 						// lastCalTime and deadTime are all stored in this unit.
-						double cost = System.DateTime.Now.Ticks / 10000000 - player.currentOrder.startTime;
+						double cost = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond - player.currentOrder.startTime;
 						// An accepted order (state 1) fails after 2400 s, which is 40 minutes.
 						// State 3 is only acted on below while the order panel is open; otherwise
 						// CheckOrder clears it on the next scene load.
@@ -374,7 +374,7 @@ public class GroundScene : MonoBehaviour
 						// Only levels 1 to 6 grow. Level 0 is a planted but unwatered seed, and
 						// level 7 is fully grown, so neither loses water or health.
 						if (data.isHaveFlower && data.flowerLevel > 0 && data.flowerLevel < 7) {
-								long curTime = System.DateTime.Now.Ticks / 10000000;
+								long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 								long delttime = 0;
 								// Elapsed time is capped at deadTime. Once a flower passes its
 								// dead time it stops growing and draining until it is watered
@@ -535,7 +535,7 @@ public class GroundScene : MonoBehaviour
 								ShowPresentView (true);
 								InitPresentView (true);
 						} else {
-								long curTime = System.DateTime.Now.Ticks / 10000000;
+								long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
                 
 								if (curTime - lastPresentTime > 12 * 60 * 60) {
 										CreatePresent ();
@@ -619,7 +619,7 @@ public class GroundScene : MonoBehaviour
 				player.currentPresent = data;
 				// The 12-hour wait for the next gift counts from creation, not from when it is
 				// claimed.
-				player.lastPresentTime = System.DateTime.Now.Ticks / 10000000;
+				player.lastPresentTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 				gm.SaveStorage ();
 		}
 		#endregion
@@ -758,7 +758,7 @@ public class GroundScene : MonoBehaviour
 								ShowOrderView (true);
 								InitOrderView (true);
 						} else {
-								long curTime = System.DateTime.Now.Ticks / 10000000;
+								long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 								if (curTime - lastOrderTime > 60 * 60) {
 										CreateOrder ();
 										ShowOrderView (true);
@@ -768,7 +768,7 @@ public class GroundScene : MonoBehaviour
 								}
 						}
 				} else {
-						double cost = System.DateTime.Now.Ticks / 10000000 - data.startTime;
+						double cost = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond - data.startTime;
 						// An expired or fulfilled order is cleared. The recursive call ends
 						// because currentOrder is now null, which takes the creation branch.
 						if ((cost >= 2400 && (player.currentOrder.state == 1 || player.currentOrder.state == 3)) || player.currentOrder.state == 2) {
@@ -921,7 +921,7 @@ public class GroundScene : MonoBehaviour
 				data.startTime = 0;
 				data.state = 0;
 				player.currentOrder = data;
-				player.lastOrderTime = System.DateTime.Now.Ticks / 10000000;
+				player.lastOrderTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 				gm.SaveStorage ();
 		}
 
@@ -940,7 +940,7 @@ public class GroundScene : MonoBehaviour
 						OrderPanelOk.SetActive (false);
 						OrderPanelCancel.SetActive (false);
 						OrderPanelTimer.SetActive (true);
-						long curTime = System.DateTime.Now.Ticks / 10000000;
+						long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 						// Remaining time is 2400 s minus the time since acceptance. Example: 125 s
 						// elapsed leaves 2275 s, shown as 37:55.
 						long cost = 40 * 60 - (curTime - data.startTime);
@@ -960,7 +960,7 @@ public class GroundScene : MonoBehaviour
 		{
 				soundButtonClick.Play ();
 				// The 40-minute limit starts only when the order is accepted.
-				player.currentOrder.startTime = System.DateTime.Now.Ticks / 10000000;
+				player.currentOrder.startTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 				player.currentOrder.state = 1;
 				gm.SaveStorage ();
 				InitOrderPanel (player.currentOrder);
@@ -1943,7 +1943,7 @@ public class GroundScene : MonoBehaviour
 								effectWater.GetComponent<AudioSource> ().Play ();
 
 								if (data.isHaveFlower) {
-										long curTime = System.DateTime.Now.Ticks / 10000000;
+										long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 										// The first watering of a seed fills water and health and
 										// starts the clock. Its dead time is 180 s of pest-free
 										// growth plus the time to drain from 85 to deadHealth at
@@ -2130,7 +2130,7 @@ public class GroundScene : MonoBehaviour
 						// s.
 						if (data.isHaveFlower && data.flowerLevel > 0 && data.flowerLevel < 7 && data.isQuchong == false) {
 								data.isQuchong = true;
-								long curTime = System.DateTime.Now.Ticks / 10000000;
+								long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 								data.deadTime = (long)(((data.water - FlowerModel.deadWater) * 1) / FlowerModel.waterDownSpeed) + curTime;
 								data.health = data.water;
 								data.lastCalTime = curTime;

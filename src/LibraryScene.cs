@@ -186,10 +186,9 @@ public class LibraryScene : MonoBehaviour {
 			machineCanClick = true;
 			goMachineStartMask.SetActive(false);
 		} else {
-			// Ticks are 100-nanosecond units, so dividing by 10,000,000 gives whole seconds,
-			// despite the variable name. lastHechengTime is stored in the same unit.
-			long timeInMillis = DateTime.Now.Ticks / 10000000;
-			long delta = timeInMillis - player.lastHechengTime;
+			// Whole seconds, the unit lastHechengTime is stored in.
+			long curTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
+			long delta = curTime - player.lastHechengTime;
 			// The cooldown is 40 * 60 = 2400 seconds. Zero in lastHechengTime means the machine
 			// has never run.
 			if (delta >= 40 * 60) {
@@ -255,8 +254,8 @@ public class LibraryScene : MonoBehaviour {
 		// Polling only happens while the mask is visible, so an idle machine costs nothing per
 		// frame.
 		if (goMachineStartMask.activeSelf) {
-			long timeInMillis = DateTime.Now.Ticks / 10000000;
-			long delta = timeInMillis - player.lastHechengTime;
+			long curTime = DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
+			long delta = curTime - player.lastHechengTime;
 			if (delta >= 40 * 60) {
 				machineCanClick = true;
 				goMachineStartMask.SetActive(false);
@@ -346,7 +345,7 @@ public class LibraryScene : MonoBehaviour {
 				machineCanClick = false;
 				// The cooldown starts when the machine is clicked, not when the animation ends, so
 				// on success or failure it runs for 2400 seconds from here.
-				player.lastHechengTime = System.DateTime.Now.Ticks / 10000000;
+				player.lastHechengTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
 				goMachineStartMask.SetActive(true);
 				goMachinePin.GetComponent<Animator>().SetTrigger("ib");
 				//需要等待动画播放
