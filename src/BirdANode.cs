@@ -23,7 +23,7 @@ public class BirdANode : MonoBehaviour {
         if (currentPosIndex > posCount) {
             gameObject.SetActive(false);
         } else {
-            Vector3 newPos = currentBezier.GetPointAtTime((float)currentPosIndex / (float)posCount);
+            Vector3 newPos = currentBezier.GetPointAtTime((float)currentPosIndex / posCount);
             transform.localPosition = newPos;
 
             currentPosIndex += 1;

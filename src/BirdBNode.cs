@@ -22,7 +22,7 @@ public class BirdBNode : MonoBehaviour {
         if (currentPosIndex > posCount) {
             gameObject.SetActive(false);
         } else {
-            Vector3 newPos = currentBezier.GetPointAtTime((float)currentPosIndex / (float)posCount);
+            Vector3 newPos = currentBezier.GetPointAtTime((float)currentPosIndex / posCount);
             transform.localPosition = newPos;
             
             currentPosIndex += 1;

@@ -91,14 +91,11 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public String SerializeObject(object pObject,System.Type ty) {
-		String XmlizedString = null;
 		MemoryStream memoryStream = new MemoryStream();
 		XmlSerializer xs = new XmlSerializer(ty);
 		XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, Encoding.UTF8);
 		xs.Serialize(xmlTextWriter, pObject);
-		memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
-		XmlizedString = UTF8ByteArrayToString(memoryStream.ToArray());
-		return XmlizedString;
+		return UTF8ByteArrayToString(memoryStream.ToArray());
 	}
 
 	public object DeserializeObject( String pXmlizedString,System.Type ty) {
@@ -114,9 +111,7 @@ public class GameManager : MonoBehaviour {
 	public String UTF8ByteArrayToString(Byte[] characters) {
 		
 		UTF8Encoding encoding = new UTF8Encoding();
-		Encoding en = (Encoding)encoding;
-		String constructedString = en.GetString(characters);
-		return (constructedString);
+		return encoding.GetString(characters);
 	}
 	
 	public Byte[] StringToUTF8ByteArray(String pXmlString) {

@@ -259,7 +259,7 @@ public class GroundScene : MonoBehaviour
 				// click callbacks carry that index.
 				arrayFlowerNode = new ArrayList ();
 				for (int i = 0; i < player.arrayFlowerInGround.Count; i++) {
-						FlowerModel data = player.arrayFlowerInGround [i] as FlowerModel;
+						FlowerModel data = player.arrayFlowerInGround [i];
 						GameObject oneFlowerNode = Instantiate (flowerNode) as GameObject;
 						oneFlowerNode.transform.parent = FlowerNodeLayer.transform;
 						oneFlowerNode.transform.localPosition = new Vector3 (data.groundPositionX, data.groundPositionY, 0);
@@ -370,7 +370,7 @@ public class GroundScene : MonoBehaviour
 				// still being built or was just shortened.
 				for (int i = 0; i < player.arrayFlowerInGround.Count && arrayFlowerNode != null && i < arrayFlowerNode.Count; i++) {
 						GameObject curFlowerNode = arrayFlowerNode [i] as GameObject;
-						FlowerModel data = player.arrayFlowerInGround [i] as FlowerModel;
+						FlowerModel data = player.arrayFlowerInGround [i];
 						// Only levels 1 to 6 grow. Level 0 is a planted but unwatered seed, and
 						// level 7 is fully grown, so neither loses water or health.
 						if (data.isHaveFlower && data.flowerLevel > 0 && data.flowerLevel < 7) {
@@ -457,7 +457,7 @@ public class GroundScene : MonoBehaviour
 										// level 7. It records the kind as collected and reports
 										// the collection count.
 										if (level == 7 && data.flowerLevel != 7) {
-												((FlowerNode)curFlowerNode.GetComponent<FlowerNode> ()).ChangeFlowerFinalLevel ();
+												curFlowerNode.GetComponent<FlowerNode> ().ChangeFlowerFinalLevel ();
 												//存储盆栽树的状态类型                                        
 												int index = 0;
 												// The flat index into arraySeedGot is the sum of the
@@ -493,7 +493,7 @@ public class GroundScene : MonoBehaviour
 										// because that check relies on the old value to fire only
 										// once.
 										data.flowerLevel = level;  
-										((FlowerNode)curFlowerNode.GetComponent<FlowerNode> ()).InitView (data);
+										curFlowerNode.GetComponent<FlowerNode> ().InitView (data);
 								} 
 						}
 				} 
@@ -503,7 +503,7 @@ public class GroundScene : MonoBehaviour
 						// FlowerNodeActiveIndex is only valid while the info panel is open. It is
 						// set to -1 after a pot is deleted, by which time the panel is already
 						// closed.
-						FlowerModel data = player.arrayFlowerInGround [FlowerNodeActiveIndex] as FlowerModel;
+						FlowerModel data = player.arrayFlowerInGround [FlowerNodeActiveIndex];
 						InitFlowerInfoPanel (data);
 				}
 		}
@@ -563,7 +563,7 @@ public class GroundScene : MonoBehaviour
 		//显示或隐藏赠送动画
 		void InitPresentView (bool active)
 		{
-				Animator animator = ((Animator)spritePresent.GetComponent<Animator> ());
+				Animator animator = spritePresent.GetComponent<Animator> ();
 				// "ib" is the animator flag that shows the idle bounce. Turning it off also puts
 				// the icon back at its saved start position, since the animation may have left it
 				// moved.
@@ -654,7 +654,7 @@ public class GroundScene : MonoBehaviour
 		{
 				int emptyContainer = 0;
 				for (int i = 0; i < player.arraySeedInGround.Count; i++) {
-						SeedModel oneSeed = player.arraySeedInGround [i] as SeedModel;
+						SeedModel oneSeed = player.arraySeedInGround [i];
 						if (oneSeed.flowerType == data.flowerType && oneSeed.flowerSubType == data.flowerSubType && oneSeed.seedCount > 0) {
 								return true;
 						} else if (oneSeed.seedCount > 0) {
@@ -737,7 +737,7 @@ public class GroundScene : MonoBehaviour
 				// Shows the gold already credited and replays the money board animation. The gift,
 				// order and butterfly rewards all use this path.
 				MoneyboardLabel.text = player.totalGoldCount.ToString ();
-				((Animator)MoneyboardLabel.GetComponent<Animator> ()).Play ("ground_moneyboard_change");
+				MoneyboardLabel.GetComponent<Animator> ().Play ("ground_moneyboard_change");
 		}
     
 		#endregion
@@ -791,7 +791,7 @@ public class GroundScene : MonoBehaviour
 		//显示或隐藏订单动画
 		void InitOrderView (bool active)
 		{
-				Animator animator = ((Animator)spriteOrder.GetComponent<Animator> ());
+				Animator animator = spriteOrder.GetComponent<Animator> ();
 				animator.SetBool ("ib", active);
 				
 				if (!active) {
@@ -1360,7 +1360,7 @@ public class GroundScene : MonoBehaviour
 						oneSeedCell.transform.localPosition = new Vector3 (0, -167 * i, 0);
 						oneSeedCell.transform.localScale = Vector3.one;
 						DialogSeedCell dialogSeedCellScript = oneSeedCell.GetComponent<DialogSeedCell> ();
-						dialogSeedCellScript.InitView (player.arraySeedInGround [i] as SeedModel);
+						dialogSeedCellScript.InitView (player.arraySeedInGround [i]);
 						EventDelegate oneSeedCellCallback = new EventDelegate (this, "ActionSeedSelect");
 						oneSeedCellCallback.parameters [0].value = i;
 						EventDelegate.Add (dialogSeedCellScript.seedCellButton.onClick, oneSeedCellCallback);
@@ -1391,7 +1391,7 @@ public class GroundScene : MonoBehaviour
 						spriteSeedHand.SetActive (true);
 						UISprite spriteSeedHandConcrete = spriteSeedHand.GetComponent<UISprite> ();
 						// state is an index into arraySeedInGround and must be within range.
-						SeedModel data = player.arraySeedInGround [state] as SeedModel;
+						SeedModel data = player.arraySeedInGround [state];
 						spriteSeedHandConcrete.spriteName = gm.arrayFrameFlower [data.flowerType] [data.flowerSubType] [6];
 						spriteSeedHandAnimator.SetBool ("ib", true);
 				} else {
@@ -1553,7 +1553,7 @@ public class GroundScene : MonoBehaviour
 		void ActionYesNoPanelOk (GameObject button)
 		{
 				soundDelete.Play ();
-				FlowerModel data = player.arrayFlowerInGround [FlowerNodeActiveIndex] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [FlowerNodeActiveIndex];
 				if (data.isHaveFlower) {
 						data.resetModel ();
 						GameObject curFlowerNode = arrayFlowerNode [FlowerNodeActiveIndex] as GameObject;
@@ -1686,7 +1686,7 @@ public class GroundScene : MonoBehaviour
 		void ActionFlowerInfoPanelSale (GameObject button)
 		{
 				soundButtonClick.Play (); 
-				FlowerModel oFlower = player.arrayFlowerInGround [FlowerNodeActiveIndex] as FlowerModel;
+				FlowerModel oFlower = player.arrayFlowerInGround [FlowerNodeActiveIndex];
 				OrderModel currentOrder = player.currentOrder;
 				if (currentOrder != null && currentOrder.flowerType == oFlower.flowerType && currentOrder.flowerSubType == oFlower.flowerSubType && currentOrder.state == 1) {
 						currentOrder.state = 2;
@@ -1736,7 +1736,7 @@ public class GroundScene : MonoBehaviour
 				} else {
 						bool isFound = false;
 						for (int i = 0; i < player.arrayFlowerInHouse.Count; i++) {
-								FlowerSaleModel item = player.arrayFlowerInHouse [i] as FlowerSaleModel;
+								FlowerSaleModel item = player.arrayFlowerInHouse [i];
 								if (!item.isHaveFlower) {
 										item.isHaveFlower = true;
 										item.isSold = false;
@@ -1765,7 +1765,7 @@ public class GroundScene : MonoBehaviour
 		void ActionFlowerInfoPanelDelete (GameObject button)
 		{ 
 				soundButtonClick.Play (); 
-				FlowerModel data = player.arrayFlowerInGround [FlowerNodeActiveIndex] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [FlowerNodeActiveIndex];
 				YesNoPanel.SetActive (true);
 				if (data.isHaveFlower) {
 						YesNoPanelLabel.text = Localization.Get ("GroundFlowerDelete");
@@ -1809,7 +1809,7 @@ public class GroundScene : MonoBehaviour
 						soundButtonClick.Play ();
 
 						flowerInfoPanel.SetActive (true);
-						FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+						FlowerModel data = player.arrayFlowerInGround [parameter];
 						InitFlowerInfoPanel (data);
 						canOperate = false;
 				}
@@ -1826,7 +1826,7 @@ public class GroundScene : MonoBehaviour
 		void AnimationSoilFall (int parameter)
 		{
 				GameObject flowerNodeActive = arrayFlowerNode [parameter] as GameObject;
-				FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [parameter];
 
 				// A pot that already has soil is rejected before the lock is taken. The warning's
 				// close button sets canOperate again.
@@ -1894,7 +1894,7 @@ public class GroundScene : MonoBehaviour
 		void AnimationWaterFall (int parameter)
 		{
 				GameObject flowerNodeActive = arrayFlowerNode [parameter] as GameObject;
-				FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [parameter];
 
 				// The lock is taken before the checks. Each early return shows the warning whose
 				// close button releases it.
@@ -2102,7 +2102,7 @@ public class GroundScene : MonoBehaviour
 		void AnimationQuchongFall (int parameter)
 		{
 				GameObject flowerNodeActive = arrayFlowerNode [parameter] as GameObject;
-				FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [parameter];
 
 				canOperate = false;
 				spriteQuchong.GetComponent<Animator> ().SetBool ("ib", false);
@@ -2175,7 +2175,7 @@ public class GroundScene : MonoBehaviour
 		void AnimationHuafeiFall (int parameter)
 		{
 				GameObject flowerNodeActive = arrayFlowerNode [parameter] as GameObject;
-				FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [parameter];
 
 				canOperate = false;
 				spriteHuafei.GetComponent<Animator> ().SetBool ("ib", false);
@@ -2235,7 +2235,7 @@ public class GroundScene : MonoBehaviour
 		void AnimationShengzhangFall (int parameter)
 		{
 				GameObject flowerNodeActive = arrayFlowerNode [parameter] as GameObject;
-				FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [parameter];
 
 				canOperate = false;
 				spriteShengzhang.GetComponent<Animator> ().SetBool ("ib", false);
@@ -2296,7 +2296,7 @@ public class GroundScene : MonoBehaviour
 		void AnimationSeedFall (int parameter)
 		{
 				GameObject flowerNodeActive = arrayFlowerNode [parameter] as GameObject;
-				FlowerModel data = player.arrayFlowerInGround [parameter] as FlowerModel;
+				FlowerModel data = player.arrayFlowerInGround [parameter];
 				
 				// Order of checks: soil first, then an empty pot, then soil quality. The first two
 				// return before the lock is taken.
@@ -2311,7 +2311,7 @@ public class GroundScene : MonoBehaviour
 						return;
 				}
 
-				SeedModel currentSeedData = player.arraySeedInGround [spriteSeedState] as SeedModel;
+				SeedModel currentSeedData = player.arraySeedInGround [spriteSeedState];
 				canOperate = false;
 				// Seed types 7 and up need soil level 2, and types 4 to 6 need level 1 or more.
 				if (currentSeedData.flowerType > 6) {
@@ -2552,7 +2552,7 @@ public class GroundScene : MonoBehaviour
 				// Pots and nodes are walked in parallel by index, so the two lists must be the
 				// same length.
 				while (arrayFlowerNode != null && i < arrayFlowerNode.Count) {
-						FlowerModel data = player.arrayFlowerInGround [i] as FlowerModel;
+						FlowerModel data = player.arrayFlowerInGround [i];
 						GameObject oneFlowerNode = arrayFlowerNode [i] as GameObject;
 						FlowerNode oneFlowerNodeScript = oneFlowerNode.GetComponent<FlowerNode> ();
 						oneFlowerNodeScript.InitView (data);

@@ -302,10 +302,8 @@ public class HouseScene : MonoBehaviour
         // are always at least 25 more slots than tables, so the pool never runs out.
         for (int i = 0; i < arraySaleTableHavingFlower.Count; i++) {
             int randomIndex = Random.Range(0, arrayIndex.Count);
-            // ArrayList holds boxed ints, so the value goes through ToString and int.Parse to come
-            // back out as an int.
-            int index = int.Parse(arrayIndex[randomIndex].ToString());
-            arrayBuyerIndex[index] = int.Parse(arraySaleTableHavingFlower[i].ToString());
+            int index = (int)arrayIndex[randomIndex];
+            arrayBuyerIndex[index] = (int)arraySaleTableHavingFlower[i];
 
             arrayIndex.RemoveAt(randomIndex);
         }
@@ -758,8 +756,7 @@ public class HouseScene : MonoBehaviour
     /// changed would throw.
     /// </summary>
     void AnimationNetFallDecision(){
-        foreach (GameObject item in arrayFlyNode) {
-            GameObject goFlyNode = item as GameObject;
+        foreach (GameObject goFlyNode in arrayFlyNode) {
             // The catch point sits 30 units left of the net's position.
             Vector3 net = spriteNetHand.transform.localPosition + new Vector3(-30f, 0, 0);
             float distance = Vector3.Distance (net, goFlyNode.transform.localPosition);
@@ -816,7 +813,7 @@ public class HouseScene : MonoBehaviour
                 effectNet.transform.localPosition = goFlyNode.transform.localPosition;
                 effectNet.GetComponent<UISpriteAnimation> ().enabled = true;
 
-                arrayFlyNode.Remove (item);
+                arrayFlyNode.Remove (goFlyNode);
                 Destroy (goFlyNode);
 
                 EmitAFly ();
