@@ -68,11 +68,10 @@ public class BuyerNode : MonoBehaviour {
             
         } else {
             if (indexMidPos >= 0 && indexMidPos < arrayMidPos.Count) {
-                Vector3 nextDis = base.transform.localPosition;
-                float result = Vector3.Distance(nextDis, (Vector3)arrayMidPos[indexMidPos]);
+                float distance = Vector3.Distance(base.transform.localPosition, (Vector3)arrayMidPos[indexMidPos]);
                 // canOperate blocks a second moveNext while one is still waiting. Disabling the
                 // agent keeps the buyer standing during the pause.
-                if (result < 10 && canOperate) {
+                if (distance < 10 && canOperate) {
                     agent.enabled = false;
                     StartCoroutine(moveNext());
                 } else {
@@ -261,7 +260,6 @@ public class BuyerNode : MonoBehaviour {
     /// (1.822, 0.763).
     /// </summary>
     Vector3 TransPosition(Vector3 origPos) {
-        Vector3 midPos = new Vector3(origPos.x / 540f, origPos.y / 540f);
-        return midPos;
+        return new Vector3(origPos.x / 540f, origPos.y / 540f);
     }
  }

@@ -36,14 +36,14 @@ public class FlowerNode : MonoBehaviour {
                 UIProgressBar hb = goHealth.GetComponent<UIProgressBar>();
                 // Eases a fixed fraction of the remaining gap each frame, so the bar only
                 // approaches the target and never snaps; health 0..100 maps to bar value 0..1.
-                hb.value = Mathf.Lerp(hb.value, flowerData.health / 100f, Time.deltaTime * 1);
+                hb.value = Mathf.Lerp(hb.value, flowerData.health / 100f, Time.deltaTime);
             }
             // 水分值
             if (goWater.activeSelf) {
                 UIProgressBar hb = goWater.GetComponent<UIProgressBar>();
                 // Same easing as the health bar; with water 40 and bar at 0.8 it moves about 0.8 -
                 // 0.4·dt closer per frame, slowing as it nears 0.4.
-                hb.value = Mathf.Lerp(hb.value, flowerData.water / 100f, Time.deltaTime * 1);
+                hb.value = Mathf.Lerp(hb.value, flowerData.water / 100f, Time.deltaTime);
             }
         }
     }

@@ -116,8 +116,7 @@ public class GameManager : MonoBehaviour {
 	
 	public Byte[] StringToUTF8ByteArray(String pXmlString) {
 		UTF8Encoding encoding = new UTF8Encoding();
-		Byte[] byteArray = encoding.GetBytes(pXmlString);
-		return byteArray;
+		return encoding.GetBytes(pXmlString);
 	}
 	
 	/// <summary>

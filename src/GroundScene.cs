@@ -1954,7 +1954,7 @@ public class GroundScene : MonoBehaviour
 												data.health = 100;
 												data.growTime = 0;
 												data.lastCalTime = curTime;
-												data.deadTime = curTime + (long)(3 * 60 + ((80 + 5) - FlowerModel.deadHealth) * 1 / (FlowerModel.healthDownSpeed + FlowerModel.waterDownSpeed));
+												data.deadTime = curTime + (long)(3 * 60 + (85 - FlowerModel.deadHealth) / (FlowerModel.healthDownSpeed + FlowerModel.waterDownSpeed));
 										} else if (data.flowerLevel > 0 && data.flowerLevel < 7 && data.water < 100) {
 												//每一次浇水量，根据用户水壶等级为20、30、40
 												float delt = 20;
@@ -2131,7 +2131,7 @@ public class GroundScene : MonoBehaviour
 						if (data.isHaveFlower && data.flowerLevel > 0 && data.flowerLevel < 7 && data.isQuchong == false) {
 								data.isQuchong = true;
 								long curTime = System.DateTime.Now.Ticks / TimeSpan.TicksPerSecond;
-								data.deadTime = (long)(((data.water - FlowerModel.deadWater) * 1) / FlowerModel.waterDownSpeed) + curTime;
+								data.deadTime = (long)((data.water - FlowerModel.deadWater) / FlowerModel.waterDownSpeed) + curTime;
 								data.health = data.water;
 								data.lastCalTime = curTime;
 						} 

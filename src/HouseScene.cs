@@ -268,8 +268,7 @@ public class HouseScene : MonoBehaviour
             goObstacleTable.SetActive(false);
         }
 
-        foreach (FlowerSaleModel item in player.arrayFlowerInHouse) {
-            FlowerSaleModel data = item;
+        foreach (FlowerSaleModel data in player.arrayFlowerInHouse) {
             int tableId = data.tableId;
 
             // tableId indexes straight into the ten table slots, so it must be from 0 to 9.
@@ -438,8 +437,7 @@ public class HouseScene : MonoBehaviour
     /// same table finds nothing and cannot pay twice.
     /// </summary>
     public void PaidAFlower(int tableId){
-        foreach (FlowerSaleModel item in player.arrayFlowerInHouse) {
-            FlowerSaleModel data = item;
+        foreach (FlowerSaleModel data in player.arrayFlowerInHouse) {
             if(data.tableId == tableId && data.isHaveFlower){
                 data.isHaveFlower = false;
 
