@@ -41,9 +41,9 @@ public class BirdANode : MonoBehaviour {
     }
 
     void GenerateLeftLine() {
-        Vector3 cur2Pos = new Vector3((Random.Range(0, 1000) - 500f), (Random.Range(0, 1200) - 600f));
+        Vector3 midPos = new Vector3((Random.Range(0, 1000) - 500f), (Random.Range(0, 1200) - 600f));
         Vector3 endPos = new Vector3(1020, (Random.Range(0, 1000) - 500f));
 
-        currentBezier = new Bezier(origPos, cur2Pos, Vector3.zero, endPos);
+        currentBezier = new Bezier(origPos, midPos, Vector3.zero, endPos);
     }
 }

@@ -8,7 +8,7 @@ public class DialogSeedCell : MonoBehaviour {
 	public UIButton seedCellButton;
 	
 	public void InitView(SeedModel data) {
-		GameManager GM = GameManager.Instance;
+		GameManager gm = GameManager.Instance;
 		
 		// This relies on child order: the first UISprite is the background and the second is the
 		// seed image.
@@ -28,7 +28,7 @@ public class DialogSeedCell : MonoBehaviour {
 
         // The flower's type and subtype must be valid indices into arrayFrameFlower, and its frame
         // list needs at least 7 entries.
-        seedCellImage.spriteName = GM.arrayFrameFlower[data.flowerType][data.flowerSubType][6];
+        seedCellImage.spriteName = gm.arrayFrameFlower[data.flowerType][data.flowerSubType][6];
 		
 		seedCellLabel.text = data.seedCount.ToString();
 	}

@@ -40,10 +40,10 @@ public class FlowerNode : MonoBehaviour {
             }
             // 水分值
             if (goWater.activeSelf) {
-                UIProgressBar hb = goWater.GetComponent<UIProgressBar>();
+                UIProgressBar wb = goWater.GetComponent<UIProgressBar>();
                 // Same easing as the health bar; with water 40 and bar at 0.8 it moves about 0.8 -
                 // 0.4·dt closer per frame, slowing as it nears 0.4.
-                hb.value = Mathf.Lerp(hb.value, flowerData.water / 100f, Time.deltaTime);
+                wb.value = Mathf.Lerp(wb.value, flowerData.water / 100f, Time.deltaTime);
             }
         }
     }

@@ -24,9 +24,9 @@ public class GameManager : MonoBehaviour {
 	public AndroidJavaObject jo;
 
 	private GameManager() {
-		string dirC = Application.persistentDataPath + "/" + "GardenData";
+		string savePath = Application.persistentDataPath + "/" + "GardenData";
 		try {
-			string str = LoadTextFile (dirC, true);
+			string str = LoadTextFile (savePath, true);
 			player = (DeserializeObject(str, typeof(PlayerModel)) as PlayerModel);
 			// A save with haveGotoApp set pays 500 gold once. The flag is cleared and saved at
 			// once so the bonus is not paid again.
@@ -85,9 +85,9 @@ public class GameManager : MonoBehaviour {
 	 */
 	public void SaveStorage(){
 		// Must match the path the constructor reads from.
-		string dirC = Application.persistentDataPath + "/" + "GardenData";
+		string savePath = Application.persistentDataPath + "/" + "GardenData";
 		string str = SerializeObject(player, typeof(PlayerModel));
-		CreateTextFile(dirC, str, true);
+		CreateTextFile(savePath, str, true);
 	}
 
 	public String SerializeObject(object pObject,System.Type ty) {
@@ -147,15 +147,15 @@ public class GameManager : MonoBehaviour {
 	/// Must use the same key, mode and padding as Decrypt, or existing save files can no longer be
 	/// read.
 	/// </summary>
-	public string Encrypt(string toE)
+	public string Encrypt(string toEncrypt)
 	{
 		byte[] keyArray  = System.Text.Encoding.UTF8.GetBytes("12348578902223367877723456789012");
-		var rDel = new RijndaelManaged();
-		rDel.Key = keyArray;
-		rDel.Mode = CipherMode.ECB;
-		rDel.Padding = PaddingMode.PKCS7;
-		ICryptoTransform cTransform = rDel.CreateEncryptor ();
-		byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(toE);
+		var rijndael = new RijndaelManaged();
+		rijndael.Key = keyArray;
+		rijndael.Mode = CipherMode.ECB;
+		rijndael.Padding = PaddingMode.PKCS7;
+		ICryptoTransform cTransform = rijndael.CreateEncryptor ();
+		byte[] toEncryptArray = System.Text.Encoding.UTF8.GetBytes(toEncrypt);
 		// PKCS7 pads up to the next 16-byte block, adding a full block when already aligned. For
 		// example, 100 bytes of UTF-8 become 112 bytes, or 152 Base64 characters.
 		byte[] resultArray = cTransform.TransformFinalBlock (toEncryptArray, 0, toEncryptArray.Length);
@@ -166,16 +166,16 @@ public class GameManager : MonoBehaviour {
 	/// Bad Base64 or data made with a different key, mode or padding throws here. The constructor's
 	/// catch then starts a new model.
 	/// </summary>
-	public string Decrypt(string toD)
+	public string Decrypt(string toDecrypt)
 	{
 		byte[] keyArray  = System.Text.Encoding.UTF8.GetBytes("12348578902223367877723456789012");
-		var rDel = new RijndaelManaged();
-		rDel.Key = keyArray;
-		rDel.Mode = CipherMode.ECB;
-		rDel.Padding = PaddingMode.PKCS7;
-		ICryptoTransform cTransform = rDel.CreateDecryptor ();
-		byte[] toEncryptArray = System.Convert.FromBase64String(toD);
-		byte[] resultArray = cTransform.TransformFinalBlock (toEncryptArray, 0, toEncryptArray.Length);
+		var rijndael = new RijndaelManaged();
+		rijndael.Key = keyArray;
+		rijndael.Mode = CipherMode.ECB;
+		rijndael.Padding = PaddingMode.PKCS7;
+		ICryptoTransform cTransform = rijndael.CreateDecryptor ();
+		byte[] toDecryptArray = System.Convert.FromBase64String(toDecrypt);
+		byte[] resultArray = cTransform.TransformFinalBlock (toDecryptArray, 0, toDecryptArray.Length);
 		return  System.Text.Encoding.UTF8.GetString(resultArray);
 	}
 

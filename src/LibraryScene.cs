@@ -327,10 +327,10 @@ public class LibraryScene : MonoBehaviour {
 					tweenAlphaLeft.from = 1f;
 					tweenAlphaLeft.to = 0f;
 					tweenAlphaLeft.delay = 7f;
-					TweenAlpha TweenAlphaRight = UITweener.Begin<TweenAlpha>(goSeedRight, 3f);
-					TweenAlphaRight.from = 1f;
-					TweenAlphaRight.to = 0f;
-					TweenAlphaRight.delay = 7f;
+					TweenAlpha tweenAlphaRight = UITweener.Begin<TweenAlpha>(goSeedRight, 3f);
+					tweenAlphaRight.from = 1f;
+					tweenAlphaRight.to = 0f;
+					tweenAlphaRight.delay = 7f;
 				} else {
 					soundCombineFail.Play();
 				}
@@ -489,8 +489,8 @@ public class LibraryScene : MonoBehaviour {
 						player.arraySeedInGround.RemoveAt(seedIndex);
 						for (int i = seedIndex; i < player.arraySeedInGround.Count; i++) {
 							SeedModel modelTemp = player.arraySeedInGround[i];
-							GameObject TempSeedNode = arrayGoSeedNode[modelTemp.containerPosition] as GameObject;
-							TempSeedNode.GetComponent<SeedInCellNode>().seedIndex = i;
+							GameObject tempSeedNode = arrayGoSeedNode[modelTemp.containerPosition] as GameObject;
+							tempSeedNode.GetComponent<SeedInCellNode>().seedIndex = i;
 						}
 					}
 					leftContainerPrepared = true;
@@ -535,8 +535,8 @@ public class LibraryScene : MonoBehaviour {
 						player.arraySeedInGround.RemoveAt(seedIndex);
 						for (int i = seedIndex; i < player.arraySeedInGround.Count; i++) {
 							SeedModel modelTemp = player.arraySeedInGround[i];
-							GameObject TempSeedNode = arrayGoSeedNode[modelTemp.containerPosition] as GameObject;
-							TempSeedNode.GetComponent<SeedInCellNode>().seedIndex = i;
+							GameObject tempSeedNode = arrayGoSeedNode[modelTemp.containerPosition] as GameObject;
+							tempSeedNode.GetComponent<SeedInCellNode>().seedIndex = i;
 						}
 					}
 					rightContainerPrepared = true;

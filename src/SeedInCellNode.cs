@@ -10,7 +10,7 @@ public class SeedInCellNode : MonoBehaviour
 	public GameObject goLabelCount;
 	public GameObject goSeedMove;		// move prefab
 	
-	public GameObject parentNode;		// store SeedLibraryScene
+	public GameObject parentNode;		// store LibraryScene
 	GameManager gm;
 	private PlayerModel player;
 	
