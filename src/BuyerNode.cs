@@ -8,7 +8,7 @@ public class BuyerNode : MonoBehaviour {
 	/// <summary>
 	/// The agent is looked up once, then cached.
 	/// </summary>
-	public new PolyNavAgent agent {
+	public PolyNavAgent agent {
 		get {
 			if (!_agent)
 				_agent = GetComponent<PolyNavAgent>();
@@ -25,9 +25,9 @@ public class BuyerNode : MonoBehaviour {
 	void Start () {
         int origPos = Random.Range(0, 2);
         if (origPos == 0) {
-            base.gameObject.transform.localPosition = leftPos;
+            gameObject.transform.localPosition = leftPos;
         } else {
-            base.gameObject.transform.localPosition = rightPos;
+            gameObject.transform.localPosition = rightPos;
         }
 
         // Clockwise starts at Count and counter-clockwise at -1, so the first moveNext steps onto
@@ -48,7 +48,7 @@ public class BuyerNode : MonoBehaviour {
 
         // The value is 10 to 29, giving maxSpeed 0.10 to 0.29.
         int moveSpeedTemp = Random.Range(10, 30);
-        base.gameObject.GetComponent<PolyNavAgent>().maxSpeed = ((float)moveSpeedTemp) / 100;
+        gameObject.GetComponent<PolyNavAgent>().maxSpeed = ((float)moveSpeedTemp) / 100;
 
         StartCoroutine(moveNext());
 	}
@@ -60,7 +60,7 @@ public class BuyerNode : MonoBehaviour {
             UpdateAnimator(agent.movingDirection);
 
             // Destroying this component stops Update, so FinishABuyer runs only once per buyer.
-            if (base.transform.localPosition.x < -980 || base.transform.localPosition.x > 980) {
+            if (transform.localPosition.x < -980 || transform.localPosition.x > 980) {
                 parentNode.GetComponent<HouseScene>().FinishABuyer(this.gameObject);
                 
                 GameObject.Destroy(this);
@@ -68,7 +68,7 @@ public class BuyerNode : MonoBehaviour {
             
         } else {
             if (indexMidPos >= 0 && indexMidPos < arrayMidPos.Count) {
-                float distance = Vector3.Distance(base.transform.localPosition, (Vector3)arrayMidPos[indexMidPos]);
+                float distance = Vector3.Distance(transform.localPosition, (Vector3)arrayMidPos[indexMidPos]);
                 // canOperate blocks a second moveNext while one is still waiting. Disabling the
                 // agent keeps the buyer standing during the pause.
                 if (distance < 10 && canOperate) {
@@ -122,15 +122,15 @@ public class BuyerNode : MonoBehaviour {
 
         if (isClockwise) {
             if (indexMidPos == 0) {
-                base.gameObject.GetComponent<UIPanel>().depth = 2;
+                gameObject.GetComponent<UIPanel>().depth = 2;
             } else if (indexMidPos == 12) {
-                base.gameObject.GetComponent<UIPanel>().depth = 199;
+                gameObject.GetComponent<UIPanel>().depth = 199;
             }
         } else {
             if (indexMidPos == 0) {
-                base.gameObject.GetComponent<UIPanel>().depth = 199;
+                gameObject.GetComponent<UIPanel>().depth = 199;
             } else if (indexMidPos == 12) {
-                base.gameObject.GetComponent<UIPanel>().depth = 2;
+                gameObject.GetComponent<UIPanel>().depth = 2;
             }
         }
         

@@ -663,10 +663,7 @@ public class LibraryScene : MonoBehaviour {
 					canOperate = false;
 					return;
 				} else {
-					bool[] arrayBool = new bool[16 * 2] {
-						false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false,
-						false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false
-					};
+					bool[] arrayBool = new bool[32];
 					for (int i = 0; i < arrayBool.Length; i++) {
 						arrayBool[i] = false;
 					}
@@ -755,10 +752,7 @@ public class LibraryScene : MonoBehaviour {
 					canOperate = false;
 					return;
 				} else {
-					bool[] arrayBool = new bool[16 * 2] {
-						false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false,
-						false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false
-					};
+					bool[] arrayBool = new bool[32];
 					for (int i = 0; i < arrayBool.Length; i++) {
 						arrayBool[i] = false;
 					}
@@ -842,10 +836,7 @@ public class LibraryScene : MonoBehaviour {
 					canOperate = false;
 					return;
 				} else {
-					bool[] arrayBool = new bool[16 * 2] {
-						false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false,
-						false, false, false, false, false, false, false, false, false, false, false, false, false, false, false, false
-					};
+					bool[] arrayBool = new bool[32];
 					for (int i = 0; i < arrayBool.Length; i++) {
 						arrayBool[i] = false;
 					}

@@ -109,8 +109,6 @@ public class SeedInCellNode : MonoBehaviour
 		// end drag action
 		parentNode.GetComponent<LibraryScene>().AnimationSeedEndMove(seedIndex, gameObject);
 	}
-	
-	Vector3 lastTouchPosition = Vector3.zero;
 }
 
 // seed data
